@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Crestron.Logos.SplusObjects;
 using UserModule_PICTURALL_CUE_AND_STACK;
 using Xunit;
@@ -35,6 +36,9 @@ public class ModuleTests
         Assert.Equal(new[] { "2.0" }, currentCue);
         module.m_StringInputList[5].Receive("OK\r\nStack 2 running\r\n");
         Assert.Equal(new[] { "2.0" }, currentCue);
+        Assert.True(Task.Run(() => module.m_StringInputList[5].Receive("OK\r\nApplying cue 3.1")).Wait(5000));
+        module.m_StringInputList[5].Receive(" (5 parameters)\r\n");
+        Assert.Equal(new[] { "2.0", "3.1" }, currentCue);
     }
 
     [Fact]

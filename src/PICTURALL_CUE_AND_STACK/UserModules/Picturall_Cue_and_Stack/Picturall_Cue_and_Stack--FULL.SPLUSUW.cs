@@ -129,7 +129,7 @@ object PICTURALL_RX__DOLLAR___OnChange_3( Object __EventInfo__ )
         
         
         __context__.SourceCodeLine = 189;
-        while ( Functions.TestForTrue  ( ( Functions.Length( PICTURALL_RX__DOLLAR__ ))  ) ) 
+        while ( Functions.TestForTrue  ( ( Functions.Find( "\n", PICTURALL_RX__DOLLAR__ ))  ) ) 
             { 
             __context__.SourceCodeLine = 191;
             if ( Functions.TestForTrue  ( ( Functions.Find( "\n", PICTURALL_RX__DOLLAR__ ))  ) ) 
